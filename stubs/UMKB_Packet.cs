@@ -71,6 +71,6 @@ namespace UMKBRequests
     public class ULog
     {
         public ushort lib { get; set; }
-        public uint id { get; set; }
+        public ulong id { get; set; }
     }
 }
