@@ -75,16 +75,23 @@ namespace UMKBRequests
             return On(lib, id, newnum, "varchar", valuename, value, false);
         }
 
+        /// <summary>A "bel" link from on's object to the other one; the field takes the next count.</summary>
+        internal static UMKB_Field Bel(UMKB_Field on, ushort tolib, string toid, int? tonewnum, string linklib, int level, ref int count)
+        {
+            var bel = On(on.lib, on.id, on.newnum, "bel", null, null, false);
+            bel.tolib = tolib;
+            bel.toid = toid;
+            bel.tonewnum = tonewnum;
+            bel.linklib = linklib;
+            bel.level = level;
+            bel.num = count++;
+            return bel;
+        }
+
         /// <summary>Links the object toid of lib tolib to this field's object.</summary>
         public UMKB_Field BelAddInverse(uint toid, string unit, ushort tolib, int level, ushort linklib, ref int count, ref UError error)
         {
-            var bel = On(lib, id, newnum, "bel", null, null, false);
-            bel.toid = toid.ToString();
-            bel.tolib = tolib;
-            bel.level = level;
-            bel.linklib = linklib.ToString();
-            bel.num = count++;
-            return bel;
+            return Bel(this, tolib, toid.ToString(), null, linklib.ToString(), level, ref count);
         }
     }
 }

@@ -23,14 +23,7 @@ namespace UMKBRequests
 
         public UMKB_Field BelCreateBetween(UMKB_Field master, UMKB_Field slave, string linklib, int level, ref int count)
         {
-            var bel = UMKB_Field.On(master.lib, master.id, master.newnum, "bel", null, null, false);
-            bel.tolib = slave.lib;
-            bel.toid = slave.id;
-            bel.tonewnum = slave.newnum;
-            bel.linklib = linklib;
-            bel.level = level;
-            bel.num = count++;
-            return bel;
+            return UMKB_Field.Bel(master, slave.lib, slave.id, slave.newnum, linklib, level, ref count);
         }
 
         public UMKB_Field CrNewNamesStrong(ushort lib, string id, string name)
