@@ -20,10 +20,14 @@ namespace EMCUMKBMethods.Tests
         {
             var pat = new Patient { lastname = "Orlov", firstname = "Oleg", patronymic = "Olegovich" };
             string patId = UPatientRegister.CreatePatientMod(pat, 0, null, null, "Dr. Orlova", null, "key", out _).patId;
-            return (patId, Main.Find(119, uint.Parse(patId) / 10000).links.Single(l => l.lib == 120).id);
+            return (patId, Object(patId).links.Single(l => l.lib == 120).id);
         }
 
-        public static UObject Object(string combinedId) => Main.Find((ushort)(ulong.Parse(combinedId) % 10000), (uint)(ulong.Parse(combinedId) / 10000));
+        public static UObject Object(string combinedId)
+        {
+            var (lib, id) = IdParser.ParseNewBigId(combinedId);
+            return Main.Find(lib, id);
+        }
     }
 
     public class MakeNameTests
