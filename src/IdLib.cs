@@ -15,7 +15,7 @@ namespace EMCUMKBMethods
             // The lib must fit below 10000; anything larger cannot be told apart from the id part.
             lib = (ushort)(IdLibNewF % 10000);
             // The id must fit in a uint, so the combined value must stay below about 4.29e13.
-            id = (uint)(IdLibNewF - lib) / 10000;
+            id = (uint)((IdLibNewF - lib) / 10000);
         }
 
         public static ushort GetLib(ulong  IdLibNewF)
@@ -100,8 +100,7 @@ namespace EMCUMKBMethods
                 uint[] id = new uint[2];
                 id[0] = (uint)(id_long % 10000);
                 id[1] = (uint)((id_long - id[0]) / 10000);
-                // The product is uint arithmetic, so a lib of 430 or more wraps around.
-                Res = (id[0] * 10000000 + id[1]).ToString();
+                Res = (id[0] * 10000000L + id[1]).ToString();
                 return true;
             }
             else

@@ -30,6 +30,18 @@ namespace EMCUMKBMethods.Tests
         }
     }
 
+    public class IdLibTests
+    {
+        [Fact]
+        public void SplitsCombinedIdBeyondUintRange()
+        {
+            var idLib = new IdLib(1234567890119UL);
+
+            Assert.Equal(119, idLib.lib);
+            Assert.Equal(123456789u, idLib.id);
+        }
+    }
+
     public class MakeNameTests
     {
         [Fact]
@@ -82,17 +94,23 @@ namespace EMCUMKBMethods.Tests
         }
 
         [Fact]
-        public void LinksExistingDoctorAndKeepsCallersFio()
+        public void LinksExistingDoctorAndClinicAndKeepsCallersFio()
         {
             var (_, doctorId) = Registered.PatientWithNewDoctor();
+            var clinic = new UMKB_Packet("key");
+            int count = 1;
+            var err = new UError();
+            clinic.modeling.Add(new UMKB_Field(null, null, null, null, null, 920, 1, ref count, ref err));
+            clinic.UMKBRequest(Consts.UriModelling);
+            ulong clinicId = clinic.URresult.log[0].id * 10000 + 920;
             var pat = new Patient { lastname = "Kuznetsova", firstname = "Maria", fio = "Maria Kuznetsova" };
 
-            var res = UPatientRegister.CreatePatientMod(pat, 0, doctorId * 10000UL + 120, null, "Dr. Orlova", null, "key", out _);
+            var res = UPatientRegister.CreatePatientMod(pat, 0, doctorId * 10000UL + 120, clinicId, "Dr. Orlova", null, "key", out _);
 
             var obj = Registered.Object(res.patId);
             Assert.Equal("Maria Kuznetsova", pat.fio);
             Assert.Equal("Maria Kuznetsova", obj.values["full_name"]);
-            Assert.Equal(((ushort)120, doctorId, "9113"), Assert.Single(obj.links));
+            Assert.Equal(new[] { ((ushort)120, doctorId, "9113"), ((ushort)920, (uint)(clinicId / 10000), "9113") }, obj.links);
         }
     }
 
@@ -144,6 +162,7 @@ namespace EMCUMKBMethods.Tests
 
             Alert res = await UPatientRenamer.RenameObjV2Async(pat, "key", dev: true);
 
+            Assert.Equal(400, res.code);
             Assert.StartsWith("0 of ", res.message);
             Assert.Equal(name, Registered.Object(pat.id).name);
             Assert.Equal("Volkov", Registered.Object(pat.id).values["surname"]);

@@ -109,7 +109,7 @@ namespace EMCUMKBMethods.Methods
         {
             CommonErrorMSG = "";
             ULinkDP.key = Key;
-            int Count = 1;
+            int Count = ULinkDP.modeling.Count + 1;
             AddingErrors = new List<string>();
             if (input.longpairs != null && input.longpairs.Count != 0)
             {

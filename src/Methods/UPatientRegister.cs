@@ -23,8 +23,8 @@ namespace EMCUMKBMethods.Methods
 			modelling.cache = true;
 			int count = 0;
 			ResponseCrPatient output;
-			// Always 0, so the clinic link below is built from id 0 whatever clinicId holds.
-			ulong clinic_id = 0; /// Вот же ладно. Раньше клиника была оч сложная и могла меняться. Теперь созданные пациенты это просто 
+			// The clinic link below is built from this, when clinicId is given.
+			ulong clinic_id = clinicId ?? 0; /// Вот же ладно. Раньше клиника была оч сложная и могла меняться. Теперь созданные пациенты это просто 
 								 /// шнит 119. Кароче сейчас это легаси.
 
 			uint[] user = new uint[2];

@@ -74,10 +74,20 @@ namespace EMCUMKBMethods.Methods
             modellPack.action = "add";
             modellPack.UMKBRequestSP(!dev ? Consts.UriModelling : Consts.UriModellingDev);
             var res = new UMKBNeedStuff.Alert();
-            res.Ok();
-            // The alert is always Ok; the core's outcome only shows in the message text, and a
-            // null URresult throws.
-            res.message = modellPack.URresult.coment;
+            // The core's comment is the message; a missing result or any alert of the core fails.
+            if (modellPack.URresult == null)
+            {
+                res.BadRequest("pat Rename: Some in modelling-core not working UResult eq null");
+            }
+            else if (modellPack.URresult.Alerts.Count != 0)
+            {
+                res.BadRequest(modellPack.URresult.coment);
+            }
+            else
+            {
+                res.Ok();
+                res.message = modellPack.URresult.coment;
+            }
             return res;
         }
     }
