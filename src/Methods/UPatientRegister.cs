@@ -29,9 +29,9 @@ namespace EMCUMKBMethods.Methods
 
 			uint[] user = new uint[2];
 			uint[] doctor = new uint[2];
-			UMKB_Field doctor_doctor_pat = null;
-			UMKB_Field new_user = null;
-			UMKB_Field new_user_that = null;
+			UMKB_Field doctor_pat = null;
+			UMKB_Field new_doctor = null;
+			UMKB_Field new_patient = null;
 			var UErr = new UError();
 			if (doctorId != null)
 			{
@@ -44,29 +44,29 @@ namespace EMCUMKBMethods.Methods
 			// supplied; it is linked to the user's object.
 			if ((doctorId == null || doctorId == 0) && !string.IsNullOrEmpty(doctorName))
 			{
-				new_user = new UMKB_Field(null, null, null, null, null, 120, 952, ref count, ref UErr);
-				UMKB_Field new_user_name = new_user.CrChildName(doctorName, "name");/// название врача
-				UMKB_Field clinic_user = new_user.BelAddInverse(user[1], null, ((ushort)user[0]), 920, 9112, ref count, ref UErr);//// К клиннике этой.
+				new_doctor = new UMKB_Field(null, null, null, null, null, 120, 952, ref count, ref UErr);
+				UMKB_Field new_doctor_name = new_doctor.CrChildName(doctorName, "name");/// название врача
+				UMKB_Field clinic_user = new_doctor.BelAddInverse(user[1], null, ((ushort)user[0]), 920, 9112, ref count, ref UErr);//// К клиннике этой.
 
-				modelling.modeling.AddRange(new List<UMKB_Field>() { new_user, clinic_user, new_user_name });
+				modelling.modeling.AddRange(new List<UMKB_Field>() { new_doctor, clinic_user, new_doctor_name });
 			}
 
-            new_user_that = new UMKB_Field(null, null, null, null, null, 119, 3001, ref count, ref UErr);
+            new_patient = new UMKB_Field(null, null, null, null, null, 119, 3001, ref count, ref UErr);
             // The doctor link is added only when doctorName is not empty, even if a valid doctorId
             // is given.
             if (!string.IsNullOrEmpty(doctorName))
             {
 	            if (doctorId != null && doctorId != 0)
 	            {
-		            doctor_doctor_pat = new_user_that.BelAddInverse(doctor[1], null, (ushort)doctor[0], 97, 9113, ref count, ref UErr);
+		            doctor_pat = new_patient.BelAddInverse(doctor[1], null, (ushort)doctor[0], 97, 9113, ref count, ref UErr);
 	            }
 	            else
 	            {
-		            // new_user is not null here, because this branch matches the condition that
+		            // new_doctor is not null here, because this branch matches the condition that
 		            // created it.
-		            doctor_doctor_pat = modelling.BelCreateBetween(new_user, new_user_that, "9113", 97, ref count);
+		            doctor_pat = modelling.BelCreateBetween(new_doctor, new_patient, "9113", 97, ref count);
 				}
-	            modelling.modeling.AddRange(new List<UMKB_Field>() { doctor_doctor_pat });
+	            modelling.modeling.AddRange(new List<UMKB_Field>() { doctor_pat });
             }
 
 
@@ -74,7 +74,7 @@ namespace EMCUMKBMethods.Methods
 			{
 				DateTime birthday = Converter.Int64ToDateTime((long)Pat.birthdate);
 
-				UMKB_Field birthday_field = new_user_that.CrChildDate(birthday, "date_birth");
+				UMKB_Field birthday_field = new_patient.CrChildDate(birthday, "date_birth");
 				modelling.modeling.Add(birthday_field);
 				Pat.name = Pat.lastname + " " + Pat.firstname + " " + Pat.patronymic + "|" + birthday.ToString("dd_MM_yyyy") + "|" + Pat.email;
 
@@ -93,38 +93,38 @@ namespace EMCUMKBMethods.Methods
 			if (clinicId != null)
 			{
 				uint[] clinicidS = IdLib.GetLibId(clinic_id);
-                UMKB_Field clinic_user = new_user_that.BelAddInverse(clinicidS[1], null, (ushort)clinicidS[0], 97, 9113, ref count, ref UErr);//// К клиннике этой.
+                UMKB_Field clinic_user = new_patient.BelAddInverse(clinicidS[1], null, (ushort)clinicidS[0], 97, 9113, ref count, ref UErr);//// К клиннике этой.
                 modelling.modeling.Add(clinic_user);  
             }
 			///настоящее имя.
 
-			UMKB_Field name = new_user_that.CrChildName(Pat.name, "name");/// Просто весь склеенный во всех ситуациях имя.
-			modelling.modeling.AddRange(new List<UMKB_Field>() { new_user_that, name });
+			UMKB_Field name = new_patient.CrChildName(Pat.name, "name");/// Просто весь склеенный во всех ситуациях имя.
+			modelling.modeling.AddRange(new List<UMKB_Field>() { new_patient, name });
 
 			if (Pat.fio != null && Pat.fio != string.Empty)
 			{
-				modelling.modeling.Add(new_user_that.AddNewVarcharTo(Pat.fio, null, "full_name"));
+				modelling.modeling.Add(new_patient.AddNewVarcharTo(Pat.fio, null, "full_name"));
 			}
 			if (Pat.firstname != null && Pat.firstname != string.Empty)
 			{
-				modelling.modeling.Add(new_user_that.AddNewVarcharTo(Pat.firstname, null, "name"));
+				modelling.modeling.Add(new_patient.AddNewVarcharTo(Pat.firstname, null, "name"));
 			}
 			if (Pat.lastname != null && Pat.lastname != string.Empty)
 			{
-				modelling.modeling.Add(new_user_that.AddNewVarcharTo(Pat.lastname, null, "surname"));
+				modelling.modeling.Add(new_patient.AddNewVarcharTo(Pat.lastname, null, "surname"));
 			}
 			if (Pat.patronymic != null && Pat.patronymic != string.Empty)
 			{
-				modelling.modeling.Add(new_user_that.AddNewVarcharTo(Pat.patronymic, null, "middle_name"));
+				modelling.modeling.Add(new_patient.AddNewVarcharTo(Pat.patronymic, null, "middle_name"));
 			}
 			if (Pat.email != null && Pat.email != string.Empty)
 			{
-				modelling.modeling.Add(new_user_that.AddNewVarcharTo(Pat.email, null, "email"));
+				modelling.modeling.Add(new_patient.AddNewVarcharTo(Pat.email, null, "email"));
 			}
 
 			// Extra links are made only to objects in libs 120 and 121; other or unparsable
 			// entries are dropped silently.
-			List<ushort> NotLinked = new List<ushort> { 121, 120 };
+			List<ushort> LinkedLibs = new List<ushort> { 121, 120 };
 
 			if (links != null)
 			{
@@ -133,9 +133,9 @@ namespace EMCUMKBMethods.Methods
 					if (ulong.TryParse(i, out ulong linkid))
 					{
 						uint[] libtest = IdLib.GetLibId(linkid);
-						if (NotLinked.Contains((ushort)libtest[0]))
+						if (LinkedLibs.Contains((ushort)libtest[0]))
 						{
-							modelling.modeling.Add(new_user_that.BelAddInverse(libtest[1], null, (ushort)libtest[0], 97, 9113, ref count, ref UErr));
+							modelling.modeling.Add(new_patient.BelAddInverse(libtest[1], null, (ushort)libtest[0], 97, 9113, ref count, ref UErr));
 						}
 					}
 				}
@@ -153,11 +153,11 @@ namespace EMCUMKBMethods.Methods
 			{
 				// The new patient id is taken from the first lib 119 entry in the result log, then
 				// returned in the id * 10000 + lib layout.
-				var hh = modelling.URresult.log.Find(x => x.lib == 119);
+				var patLog = modelling.URresult.log.Find(x => x.lib == 119);
 				string _id = "";
-				if (hh != null && hh.id != 0 && hh.lib != 0)
+				if (patLog != null && patLog.id != 0 && patLog.lib != 0)
 				{
-					_id = (hh.id * 10000 + 119).ToString();
+					_id = (patLog.id * 10000 + 119).ToString();
 				}
 				if (!string.IsNullOrEmpty(_id))
 				{
