@@ -195,7 +195,7 @@ namespace EMCUMKBMethods.Methods
 		public Libid GetLibIDNew(ulong BID)
 		{
 			ushort _lib = (ushort)(BID % 10000);
-			uint? _id = (uint?)((BID - _lib) / 10000);
+			uint _id = (uint)((BID - _lib) / 10000);
 
 			return new Libid() { id = _id, lib = _lib };
 		}
@@ -207,7 +207,7 @@ namespace EMCUMKBMethods.Methods
 		{
 
 			uint _id = (uint)(BID % 10000000);
-			ushort? _lib = (ushort?)((BID - _id) / 10000000);
+			ushort _lib = (ushort)((BID - _id) / 10000000);
 
 			return new Libid() { id = _id, lib = _lib };
 		}

@@ -144,9 +144,6 @@ namespace EMCUMKBMethods.Methods
 
 			modelling.UMKBRequestSP(Consts.UriModelling);
 			/// глобальный алерт
-			var alert = new Alert();
-			alert.Ok();
-
 			output = new ResponseCrPatient();
 
 			if (modelling.URresult != null && modelling.URresult.log != null)
