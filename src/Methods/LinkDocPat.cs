@@ -169,7 +169,7 @@ namespace EMCUMKBMethods.Methods
         }
         public void UpdateData()
 		{
-			// When no pairs were given, nothing is sent, yet URresult is still read below.
+			// When no pairs were given, nothing is sent and URresult stays null.
 			if (CommonErrorMSG == "")
 			{
 				ULinkDP.UMKBRequest(Consts.UriModelling);
