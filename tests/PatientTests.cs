@@ -102,15 +102,15 @@ namespace EMCUMKBMethods.Tests
             var err = new UError();
             clinic.modeling.Add(new UMKB_Field(null, null, null, null, null, 920, 1, ref count, ref err));
             clinic.UMKBRequest(Consts.UriModelling);
-            ulong clinicId = clinic.URresult.log[0].id * 10000 + 920;
+            uint clinicObj = (uint)clinic.URresult.log[0].id;
             var pat = new Patient { lastname = "Kuznetsova", firstname = "Maria", fio = "Maria Kuznetsova" };
 
-            var res = UPatientRegister.CreatePatientMod(pat, 0, doctorId * 10000UL + 120, clinicId, "Dr. Orlova", null, "key", out _);
+            var res = UPatientRegister.CreatePatientMod(pat, 0, doctorId * 10000UL + 120, clinicObj * 10000UL + 920, "Dr. Orlova", null, "key", out _);
 
             var obj = Registered.Object(res.patId);
             Assert.Equal("Maria Kuznetsova", pat.fio);
             Assert.Equal("Maria Kuznetsova", obj.values["full_name"]);
-            Assert.Equal(new[] { ((ushort)120, doctorId, "9113"), ((ushort)920, (uint)(clinicId / 10000), "9113") }, obj.links);
+            Assert.Equal(new[] { ((ushort)120, doctorId, "9113"), ((ushort)920, clinicObj, "9113") }, obj.links);
         }
     }
 
